@@ -131,12 +131,13 @@ public class ProtocolCOM : MonoBehaviour
 
     public void enlistoPuertosSegundaVez()
     {
+        listadoPuertos2 = new GameObject[reciboPuertos.Length];
         for (int i = 0; i < reciboPuertos.Length; i++)
         {
             GameObject tempoObject = Instantiate(com2Prefab);
             tempoObject.GetComponent<UnEspaciosGenerador>().enviarDatosAobjetos(reciboPuertos[i]);
             tempoObject.transform.SetParent(com2Parent);
-            while (listadoPuertos2 != null)
+            if (listadoPuertos2 != null)
             {
                 listadoPuertos2[i] = tempoObject;
             }
