@@ -53,6 +53,7 @@ public class SerialController : MonoBehaviour
 
     private void listen(string portName, int mine)
     {
+        bool told = false;
         while (mine == generation)
         {
             try
@@ -61,6 +62,7 @@ public class SerialController : MonoBehaviour
                 {
                     opened.Open();
                     port = opened;
+                    told = false;
                     received.Enqueue("__Connected__");
                     while (mine == generation)
                     {
@@ -70,7 +72,8 @@ public class SerialController : MonoBehaviour
             }
             catch (Exception)
             {
-                if (mine == generation) received.Enqueue("__Disconnected__");
+                if (mine == generation && !told) received.Enqueue("__Disconnected__");
+                told = true;
             }
             Thread.Sleep(1000);
         }

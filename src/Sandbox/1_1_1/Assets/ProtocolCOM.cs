@@ -498,7 +498,7 @@ public class ProtocolCOM : MonoBehaviour
                     cartaTomada = parts[1];
                 }
 
-                if (tipoDeExperimento.Equals("Memory") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && valoresCasillasMemory.Length == 4 || tipoDeExperimento.Equals("StroopColors") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && valoresCasillasMemory.Length == 4 || tipoDeExperimento.Equals("StroopNumbersColors") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && valoresCasillasMemory.Length == 4)
+                if (tipoDeExperimento.Equals("Memory") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && parts.Length == 4 || tipoDeExperimento.Equals("StroopColors") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && parts.Length == 4 || tipoDeExperimento.Equals("StroopNumbersColors") && parts[2].Trim() != "0" && parts[3].Trim() != "0" && parts.Length == 4)
                 {
                     for (int i = 0; i < valoresCasillasMemory.Length; i++)
                     {
@@ -655,7 +655,7 @@ public class ProtocolCOM : MonoBehaviour
                     {
                         for (int i = 0; i < valoresCasillasMemory.Length; i++)
                         {
-                            if (valoresCasillasMemory[i].Trim().Equals(ranuraElegida))
+                            if (valoresCasillasMemory[i].Trim().Equals(cartaTomada))
                             {
                                 respuestaCorrecta = i + 1;
                                 print(respuestaCorrecta + " Random");
