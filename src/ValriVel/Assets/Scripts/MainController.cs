@@ -161,7 +161,7 @@ public class MainController : MonoBehaviour
                         "\r\nPlease Send the activation code to -> " + Email.text + "\r\n\r\n" +
                         "This E-Mail has sent by Vendor Security System 4ECB.";
 
-                    SmtpClient clienteCorreo = new SmtpClient("secure152.inmotionhosting.com");
+                    SmtpClient clienteCorreo = new SmtpClient(Environment.GetEnvironmentVariable("SOFTSUITE_SMTP_HOST") ?? "secure152.inmotionhosting.com");
                     clienteCorreo.Port = 587;
                     clienteCorreo.Credentials = new NetworkCredential("licensing@vendor.example", "<SMTP_PASSWORD>");
                     clienteCorreo.EnableSsl = true;
@@ -396,7 +396,7 @@ public class MainController : MonoBehaviour
                 email.Subject = "SoftSuite Feedback by [" + cuerpoMensajeSoporte.text + "]";
                 email.Body = "This Email has been sent by id[[" + IDPCOFFLINE + "]]" + "\r\n\r\n" + correoSoporte.text;
 
-                SmtpClient clienteCorreo = new SmtpClient("secure152.inmotionhosting.com");
+                SmtpClient clienteCorreo = new SmtpClient(Environment.GetEnvironmentVariable("SOFTSUITE_SMTP_HOST") ?? "secure152.inmotionhosting.com");
                 clienteCorreo.Port = 587;
                 clienteCorreo.Credentials = new NetworkCredential("licensing@vendor.example", "<SMTP_PASSWORD>");
                 clienteCorreo.EnableSsl = true;
@@ -612,7 +612,7 @@ public class MainController : MonoBehaviour
                     "\r\nPlease Send the activation code to -> " + enterEmailMain.text + "\r\n\r\n" +
                     "This E-Mail has sent by Vendor Security System 4ECB.";
 
-                SmtpClient clienteCorreo = new SmtpClient("secure152.inmotionhosting.com");
+                SmtpClient clienteCorreo = new SmtpClient(Environment.GetEnvironmentVariable("SOFTSUITE_SMTP_HOST") ?? "secure152.inmotionhosting.com");
                 clienteCorreo.Port = 587;
                 clienteCorreo.Credentials = new NetworkCredential("licensing@vendor.example", "<SMTP_PASSWORD>");
                 clienteCorreo.EnableSsl = true;
