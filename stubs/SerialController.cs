@@ -16,6 +16,7 @@ public class SerialController : MonoBehaviour
 
     public void setPort(string portName)
     {
+        if (portName == this.portName && port != null && port.IsOpen) return; // already open on it
         int mine = Interlocked.Increment(ref generation);
         SerialPort earlier = port;
         if (earlier != null) earlier.Close();
