@@ -88,7 +88,7 @@ namespace UnityEngine
             StartAll();
             foreach (string step in new[] { "FixedUpdate", "Update" })
                 foreach (MonoBehaviour script in behaviours.ToArray())
-                    if (script.gameObject.activeSelf && Method(script, step) != null) Call(script, Method(script, step), null);
+                    if (script.gameObject.activeSelf) Run(script, step);
             foreach (Routine routine in routines.ToArray())
                 if (routine.owner.gameObject.destroyed) routines.Remove(routine);
                 else if ((routine.wait -= frameTime) <= 0.0001f) Advance(routine);
@@ -102,7 +102,14 @@ namespace UnityEngine
         private static void StartAll()
         {
             foreach (MonoBehaviour script in behaviours.ToArray())
-                if (script.gameObject.activeSelf && started.Add(script) && Method(script, "Start") != null) Call(script, Method(script, "Start"), null);
+                if (script.gameObject.activeSelf && started.Add(script)) Run(script, "Start");
+        }
+
+        // Start, FixedUpdate or Update, where the script has one.
+        private static void Run(MonoBehaviour script, string name)
+        {
+            MethodInfo method = Method(script, name);
+            if (method != null) Call(script, method, null);
         }
 
         internal static MethodInfo Method(MonoBehaviour script, string name)
